@@ -1,6 +1,14 @@
 using UnityEngine;
 using System.IO;
 
+public enum Target
+{
+	Resources,
+	DataPath,
+	URL,
+	localOther
+}
+
 public class MyHelper : MonoBehaviour {
 
 	/// <summary>
