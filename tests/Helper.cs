@@ -47,6 +47,11 @@ public abstract class SceneTest : IDisposable
 
 	protected static void ListPortals(Device member, string server = "Connery")
 	{
+		if (Get<GUIManager>(member).currentMenu.name != "FindPortals")
+		{
+			Click(member, "UI/Menu/Home/FindPortals");
+			Run(1.5f);
+		}
 		Type(member, FindPortals + "Server", server);
 		Type(member, FindPortals + "Faction", "NC");
 		Click(member, FindPortals + "GetServerList");
@@ -90,5 +95,6 @@ public abstract class SceneTest : IDisposable
 	{
 		foreach (Device d in devices) d.Do(Application.Quit);
 		Console.SetOut(console);
+		if (System.Environment.GetEnvironmentVariable("SHOWLOG") != null) Console.WriteLine(Log);
 	}
 }
