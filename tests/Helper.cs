@@ -76,6 +76,23 @@ public abstract class SceneTest : IDisposable
 		Run(1);
 	}
 
+	// Types into the order pad and publishes my force
+	protected static void Order(Device d, string field, string text)
+	{
+		Type(d, Command + "OrderPad/" + field, text);
+		d.Send("MASTER", "SyncMyForceInfos");
+		Run(1);
+	}
+
+	// A press and release at the screen point after the map command
+	protected static void Press(Device d, string command, float x, float y)
+	{
+		d.Send("MASTER", command);
+		d.Do(() => Input.mousePosition = new Vector3(x, y, 0));
+		d.Send("MASTER", "StartRegisterPos");
+		d.Send("MASTER", "EndRegisterPos");
+	}
+
 	// A host with an open portal and the named members joined, each force published
 	protected Device[] Session(params string[] members)
 	{
