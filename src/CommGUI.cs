@@ -761,7 +761,7 @@ public class CommGUI : MonoBehaviour {
                 Mathf.Abs(worldPos.y - trCanPos.y) < 50f)
             {
 				string tsend = owId + "|~|" + obId;
-				networkView.RPC("RemoveMapObj", RPCMode.Others, tsend);
+				networkView.RPC("RemoveMapObj", RPCMode.All, tsend);
 			}
 		}
 	}
