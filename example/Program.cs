@@ -63,7 +63,7 @@ public static class Program
 				Device.Run(Number(args[0]));
 				break;
 			case "show":
-				foreach (string path in args.Length > 0 ? args : new[] { "UI", "Map", "Tooltip", "Inventory" }) Show(device.Find(path).transform, path);
+				foreach (string path in args.Length > 0 ? args : new[] { "UI", "Map", "Tooltip", "Inventory" }) Show(device.Find(path) == null ? null : device.Find(path).transform, path);
 				break;
 			default:
 				throw new ArgumentException("unknown command");
@@ -73,7 +73,8 @@ public static class Program
 	// The screen's stand-in: each active object with its local position and its label's text
 	static void Show(Transform t, string path)
 	{
-		if (!t.gameObject.activeSelf) return;
+		if (t == null) Console.WriteLine("  " + path + ": nothing");
+		if (t == null || !t.gameObject.activeSelf) return;
 		UILabel label = t.GetComponent<UILabel>();
 		Console.WriteLine("  " + path + " " + t.localPosition + (label == null ? string.Empty : " \"" + label.text.Replace("\n", "\\n") + "\""));
 		for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), path + "/" + t.GetChild(i).name);

@@ -50,6 +50,9 @@ public class OptionManager : MonoBehaviour
 
 	public void SetInverseZoom()
 	{
+		// Each call flips the saved choice
+		PlayerPrefs.SetInt("inverseZoom", inverseZoom > 0 ? 1 : 0);
+
 		if (PlayerPrefs.GetInt("inverseZoom") == 0)
 		{
 			inverseZoom = 1;

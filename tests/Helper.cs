@@ -112,6 +112,5 @@ public abstract class SceneTest : IDisposable
 	{
 		foreach (Device d in devices) d.Do(Application.Quit);
 		Console.SetOut(console);
-		if (System.Environment.GetEnvironmentVariable("SHOWLOG") != null) Console.WriteLine(Log);
 	}
 }

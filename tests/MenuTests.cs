@@ -64,9 +64,7 @@ public class MenuTests : SceneTest
 		Click(d, "UI/Menu/Home/Website");
 		Assert.Contains("a: OpenURL http://portal.example/", Log);
 		Click(d, "UI/Menu/Home/Quit");
-		Type(d, "UI/Menu/Command/Debug", "stopped");
-		Run(0.1f);
-		Assert.Equal("stopped", Text(d, "UI/Menu/Command/Debug"));
+		Assert.Null(d.Find("UI"));
 	}
 
 	[Fact]

@@ -127,9 +127,14 @@ namespace UnityEngine
 		void Load()
 		{
 			pendingLevel = -1;
-			foreach (GameObject go in objects.ToArray()) Kill(go);
+			Unload();
 			nextViewID = 1;
 			loadLevel(0);
+		}
+
+		void Unload()
+		{
+			foreach (GameObject go in objects.ToArray()) Kill(go);
 		}
 
 		internal void Quit()
@@ -139,6 +144,7 @@ namespace UnityEngine
 			Do(() => Network.Disconnect());
 			MasterServer.Forget(this);
 			running.Remove(this);
+			Unload();
 		}
 
 		MonoBehaviour[] Scripts()
