@@ -112,5 +112,6 @@ public abstract class SceneTest : IDisposable
 	{
 		foreach (Device d in devices) d.Do(Application.Quit);
 		Console.SetOut(console);
+		Directory.Delete(Device.DataRoot, true);
 	}
 }
