@@ -104,7 +104,8 @@ public abstract class SceneTest : IDisposable
 			all.Add(Start(name));
 			Join(all[all.Count - 1]);
 		}
-		foreach (Device d in all) Publish(d, d.name.ToUpper());
+		Publish(all[0], "HOST");
+		for (int i = 0; i < members.Length; i++) Publish(all[i + 1], members[i].ToUpper());
 		return all.ToArray();
 	}
 

@@ -71,15 +71,21 @@ public class MapTests : SceneTest
 		Assert.Equal(new Vector3(7, 8, 0), Get<CommGUI>(all[0]).allMapObjs.Single().transform.localPosition);
 	}
 
-	[Fact]
-	public void J18_WayPointsAreLinkedHereAndOnOthers()
+	// Three waypoints of the member while the host looks at the map
+	static MapObject[] WayPoints(Device[] all)
 	{
-		Device[] all = Session("m1");
 		all[0].Send("MASTER", "DisplayMAPtab");
 		Press(all[1], "PutWayPoints", 400, 240);
 		Press(all[1], "PutWayPoints", 400, 340);
 		Press(all[1], "PutWayPoints", 500, 340);
-		MapObject[] mine = Get<CommGUI>(all[1]).allMapObjs.ToArray();
+		return Get<CommGUI>(all[1]).allMapObjs.ToArray();
+	}
+
+	[Fact]
+	public void J18_WayPointsAreLinkedHereAndOnOthers()
+	{
+		Device[] all = Session("m1");
+		MapObject[] mine = WayPoints(all);
 		Assert.Equal(mine[0].objID, mine[1].prevID);
 		Assert.Equal(mine[2].objID, mine[1].nextID);
 		Assert.Equal(100, mine[2].wayLine.localScale.y, 3);
@@ -96,22 +102,18 @@ public class MapTests : SceneTest
 	public void J19_DraggedToTrashCanIsGoneEverywhereElseItMoves()
 	{
 		Device[] all = Session("m1");
-		all[0].Send("MASTER", "DisplayMAPtab");
-		Press(all[1], "PutWayPoints", 400, 240);
-		Press(all[1], "PutWayPoints", 400, 300);
-		Press(all[1], "PutWayPoints", 500, 300);
+		MapObject[] mine = WayPoints(all);
 		all[1].Send("MASTER", "DonePinMap");
 		all[1].Send("MASTER", "EditPinsPos");
 		Run(0.5f);
 		Assert.True(Shown(all[1], "Map/PinGUI/TrashCan"));
-		MapObject[] mine = Get<CommGUI>(all[1]).allMapObjs.ToArray();
 		Assert.True(mine[2].GetComponent<UIDragObject>().enabled && mine[2].GetComponent<BoxCollider>().enabled);
 		all[1].Do(() => { mine[2].SendMessage("OnDrag", new Vector2(0, -100)); mine[2].SendMessage("CheckRelease"); });
 		all[1].Send("MASTER", "DonePinMap");
 		Run(1);
-		Assert.Equal(new Vector3(100, -40, 0), Get<CommGUI>(all[0]).allMapObjs[2].transform.localPosition);
+		Assert.Equal(new Vector3(100, 0, 0), Get<CommGUI>(all[0]).allMapObjs[2].transform.localPosition);
 		all[1].Send("MASTER", "EditPinsPos");
-		all[1].Do(() => { mine[2].SendMessage("OnDrag", new Vector2(200, -140)); mine[2].SendMessage("CheckRelease"); });
+		all[1].Do(() => { mine[2].SendMessage("OnDrag", new Vector2(200, -180)); mine[2].SendMessage("CheckRelease"); });
 		Run(0.1f);
 		all[1].Send("MASTER", "DonePinMap");
 		Run(1);

@@ -18,7 +18,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
 		internal static double clock;
 
-		public readonly string name;
+		internal readonly string name;
 		readonly Action<int> loadLevel;
 		internal readonly List<GameObject> objects = new List<GameObject>();
 		internal readonly List<Object> destroyQueue = new List<Object>();

@@ -31,7 +31,7 @@ namespace UnityEngine
 		public static ScreenOrientation orientation;
 	}
 
-	public enum KeyCode { None, A, Escape, Return, Space }
+	public enum KeyCode { None, A, Escape }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
