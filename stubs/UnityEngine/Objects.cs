@@ -81,7 +81,6 @@ namespace UnityEngine
 		internal bool active, live;
 		readonly Transform mTransform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 
 		internal GameObject(string name, bool isActive)
