@@ -159,7 +159,8 @@ public static class NGUIMath
 		foreach (UIWidget w in Widgets(t))
 		{
 			UILabel label = w as UILabel;
-			Vector2 size = label == null ? new Vector2(1, 1) : string.IsNullOrEmpty(label.text) ? new Vector2(0, 0) : new Vector2(label.text.Split('\n').Max(l => l.Length) * 0.5f, label.text.Split('\n').Length);
+			string[] lines = label == null || string.IsNullOrEmpty(label.text) ? null : label.text.Split('\n');
+			Vector2 size = label == null ? new Vector2(1, 1) : lines == null ? new Vector2(0, 0) : new Vector2(lines.Max(l => l.Length) * 0.5f, lines.Length);
 			foreach (Vector3 corner in new[] { new Vector3(0, 0), new Vector3(size.x, -size.y) })
 			{
 				Vector3 p = t.InverseTransformPoint(w.transform.TransformPoint(corner));
