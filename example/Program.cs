@@ -70,13 +70,21 @@ public static class Program
 		}
 	}
 
-	// The screen's stand-in: each active object with its local position and its label's text
+	// The screen's stand-in: each active object with its local position, its scale when not 1, a widget's
+	// colour when not white, a sprite's or texture's name, and its label's text
 	static void Show(Transform t, string path)
 	{
 		if (t == null) Console.WriteLine("  " + path + ": nothing");
 		if (t == null || !t.gameObject.activeSelf) return;
+		UIWidget widget = t.GetComponent<UIWidget>();
+		UISprite sprite = widget as UISprite;
+		UITexture texture = widget as UITexture;
 		UILabel label = t.GetComponent<UILabel>();
-		Console.WriteLine("  " + path + " " + t.localPosition + (label == null ? string.Empty : " \"" + label.text.Replace("\n", "\\n") + "\""));
+		string line = "  " + path + " " + t.localPosition + (t.localScale.Equals(Vector3.one) ? string.Empty : " scale " + t.localScale);
+		if (widget != null && !widget.color.Equals(Color.white)) line += " " + widget.color;
+		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line += " sprite " + sprite.spriteName;
+		if (texture != null && texture.mainTexture != null) line += " texture " + texture.mainTexture.name;
+		Console.WriteLine(line + (label == null ? string.Empty : " \"" + label.text.Replace("\n", "\\n") + "\""));
 		for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), path + "/" + t.GetChild(i).name);
 	}
 

@@ -8,7 +8,10 @@ public static class Scene
 	public static void Build(int level)
 	{
 		// The roots are filled while inactive; Awake and OnEnable run once they are switched on
-		GameObject ui = Root("UI"), map = Root("Map"), tooltip = Root("Tooltip"), inventory = Root("Inventory"), prefabs = Root("Prefabs"), master = Root("MASTER");
+		GameObject ui = Root("UI"), map = Root("Map"), tooltip = Root("Tooltip"), inventory = Root("Inventory"), prefabs = Root("Prefabs");
+		// The popup is made before MASTER, so its Start (which hides it) runs before Initor's
+		MenuPopUp popUp = Add<MenuPopUp>(ui, "Popup");
+		GameObject master = Root("MASTER");
 		master.tag = "MASTER";
 		master.AddComponent<NetworkView>();
 		NetworkManager netMan = master.AddComponent<NetworkManager>();
@@ -28,7 +31,7 @@ public static class Scene
 		// Popup, toast, progress bar and back button
 		ui.AddComponent<UICamera>();
 		opMan.allUIroot = new[] { ui.AddComponent<UIRoot>() };
-		MenuPopUp popUp = guiMan.popUp = Add<MenuPopUp>(ui, "Popup");
+		guiMan.popUp = popUp;
 		popUp.guiMan = guiMan;
 		popUp.popUpGO = Go("Window", popUp.gameObject).transform;
 		popUp.popUpScale = Go("Scale", popUp.popUpGO.gameObject).transform;
@@ -56,10 +59,9 @@ public static class Scene
 		MenuPage openPortal = Page(menu, "OpenPortal", 1, home), findPortals = Page(menu, "FindPortals", 1, home), options = Page(menu, "Options", 1, home);
 		MenuPage forceInput = netMan.forceInputMenu = Page(menu, "ForceInput", 1, home), command = Page(menu, "Command", 2, forceInput);
 		initor.versionLabel = Label(home.gameObject, "Version");
-		string versionFile = Path.Combine(AppContext.BaseDirectory, "version.txt");
-		initor.versionCheckUrl = new Uri(versionFile).AbsoluteUri;
-		initor.currentVersionDisp = File.ReadAllLines(versionFile)[0];
-		initor.currentVersion = int.Parse(initor.currentVersionDisp);
+		initor.versionCheckUrl = new Uri(Path.Combine(AppContext.BaseDirectory, "version.txt")).AbsoluteUri;
+		initor.currentVersionDisp = "3";
+		initor.currentVersion = 3;
 		Button(home.gameObject, "OpenPortal", MenuButton.Type.ToMenuButton, openPortal);
 		Button(home.gameObject, "FindPortals", MenuButton.Type.ToMenuButton, findPortals);
 		Button(home.gameObject, "Options", MenuButton.Type.ToMenuButton, options);

@@ -163,9 +163,9 @@ public class MapTests : SceneTest
 		Assert.Equal(0.8f, comGui.zoomRawValue);
 		d.Do(() => Input.touches = new Touch[0]);
 		Run(0.02f);
-		Vector3 before = comGui.panParent.localPosition;
+		Vector3 before = comGui.panParent.position;
 		d.Send("Map/MapView/Drag", "OnDrag", new Vector2(10, -5));
-		Assert.Equal(before + new Vector3(10, -5, 0), comGui.panParent.localPosition);
+		Assert.Equal(0, Vector3.Distance(before + new Vector3(10, -5, 0), comGui.panParent.position), 3);
 	}
 
 	[Fact]

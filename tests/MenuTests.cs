@@ -18,17 +18,28 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void J1_OtherVersionOfflineOrUnreadableUrlGivePopups()
 	{
-		string file = Path.GetTempFileName();
-		File.WriteAllText(file, "4\nGet the new one.\n");
-		Device newer = Start("a"), offline = Start("b"), broken = Start("c");
-		newer.Do(() => Get<Initor>(newer).versionCheckUrl = new Uri(file).AbsoluteUri);
-		offline.Do(() => Application.internetReachability = NetworkReachability.NotReachable);
-		broken.Do(() => Get<Initor>(broken).versionCheckUrl = new Uri(file + ".missing").AbsoluteUri);
-		Run(0.5f);
-		Assert.Contains("[e10000]Need Update[-]\n\nYour version is 3. Get the new one.", Text(newer, Popup));
-		Assert.Contains("No Internet Access", Text(offline, Popup));
-		Assert.Contains("Cannot check version", Text(broken, Popup));
-		Assert.True(Shown(broken, Popup));
+		// version.txt beside the program is the server's answer; the app's own version is the scene's
+		string file = Path.Combine(AppContext.BaseDirectory, "version.txt"), answer = File.ReadAllText(file);
+		try
+		{
+			File.WriteAllText(file, "4\nGet the new one.\n");
+			Device newer = Start("a");
+			Run(0.5f);
+			File.Delete(file);
+			Device offline = Start("b"), broken = Start("c");
+			offline.Do(() => Application.internetReachability = NetworkReachability.NotReachable);
+			Run(0.5f);
+			Assert.Equal("version 3", Text(newer, "UI/Menu/Home/Version"));
+			Assert.Contains("[e10000]Need Update[-]\n\nYour version is 3. Get the new one.", Text(newer, Popup));
+			Assert.Contains("No Internet Access", Text(offline, Popup));
+			Assert.True(Shown(offline, Popup));
+			Assert.Contains("Cannot check version", Text(broken, Popup));
+			Assert.True(Shown(broken, Popup));
+		}
+		finally
+		{
+			File.WriteAllText(file, answer);
+		}
 	}
 
 	[Fact]

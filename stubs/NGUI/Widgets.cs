@@ -108,14 +108,14 @@ public class UITable : MonoBehaviour
 	}
 }
 
-// Moves its target by the drag while enabled
+// Moves its target with the pointer on the screen while enabled (a unit a pixel under this scene's cameras)
 public class UIDragObject : MonoBehaviour
 {
 	public Transform target;
 
 	void OnDrag(Vector2 delta)
 	{
-		if (enabled && target != null) target.localPosition += (Vector3)delta;
+		if (enabled && target != null) target.position += (Vector3)delta;
 	}
 }
 
