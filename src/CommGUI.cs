@@ -204,6 +204,9 @@ public class CommGUI : MonoBehaviour {
 		allMapViewForce.Add(fmvo);
 		
 		tGo2.SendMessage("Scale", zoomRawValue, SendMessageOptions.DontRequireReceiver);
+		
+		DrawRnS(false, f);
+		DrawRnS(true, f);
 	}
 	
 	public void UpdateExistingForce (Force f) {
@@ -597,6 +600,7 @@ public class CommGUI : MonoBehaviour {
 					if(Time.time > allMapObjs[i].timer) {
 						Destroy(allMapObjs[i].gameObject);
 						allMapObjs.Remove(allMapObjs[i]);
+						i--;
 					} else
 						allMapObjs[i].Scale(zoomRawValue);
 				}

@@ -74,6 +74,7 @@ public class MenuPopUp : MonoBehaviour {
 		popUpScale.localScale = new Vector3(0.05f, 0.05f, 0.05f);
 		popUpActive = true;
 		popingUp = true;
+		popingOut = false;
 		return null;
 	}
 	

@@ -141,6 +141,7 @@ public class NetworkManager : MonoBehaviour
 			f.fPosY = myForce.fPosY;
 		}
 
+		f.fResponders = myForce.fResponders;
 		f.fSuggestPoint = myForce.fSuggestPoint;
 		if (myForce.fContinent == string.Empty)
 		{

@@ -20,6 +20,7 @@ public class OptionManager : MonoBehaviour
 
 	void Start()
 	{
+		inverseZoom = PlayerPrefs.GetInt("inverseZoom") == 0 ? 1 : -1;
 		sliZoom.sliderValue = PlayerPrefs.GetFloat("mapZoomSpeed");
 		sliScale.sliderValue = PlayerPrefs.GetFloat("mapObjScaleSpeed");
 		sliUIscale.sliderValue = PlayerPrefs.GetFloat("guiScale");

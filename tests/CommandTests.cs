@@ -82,6 +82,7 @@ public class CommandTests : SceneTest
 		Assert.Equal("R & S*r*", Text(all[0], Command + "DisplayRNStab/Label"));
 		all[0].Do(() => { request.SendMessage("Respond"); request.SendMessage("Respond"); });
 		Run(0.1f);
+		Order(all[1], "Request", "Need armor");
 		foreach (Device d in all) Assert.Equal(" HOST", Get<NetworkManager>(d).allForce.Single(f => f.fAlias == "M1").fResponders);
 		Order(all[1], "Request", "Request Assistance");
 		Assert.Empty(Get<CommGUI>(all[0]).allRnS);
@@ -130,5 +131,10 @@ public class CommandTests : SceneTest
 		Assert.Equal(new[] { false, true }, hostGui.allRnS.Select(r => r.gameObject.activeSelf));
 		Click(all[0], Command + "RnS/DisplayRnSaLL");
 		Assert.Equal(new[] { true, true }, hostGui.allRnS.Select(r => r.gameObject.activeSelf));
+		Device late = Start("m3");
+		Join(late);
+		Publish(late, "M3");
+		Assert.Equal(2, Get<CommGUI>(late).allRnS.Count);
+		Assert.Equal("R & S*r**s*", Text(late, Command + "DisplayRNStab/Label"));
 	}
 }

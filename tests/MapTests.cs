@@ -172,13 +172,13 @@ public class MapTests : SceneTest
 	public void J21_MapObjectsExpireAfterTenMinutes()
 	{
 		Device d = Session()[0];
-		Press(d, "PutWayPoints", 400, 240);
+		for (int i = 0; i < 3; i++) Press(d, "PutWayPoints", 400, 240 + 50 * i);
 		d.Send("MASTER", "DonePinMap");
 		d.Send("MASTER", "DisplayMAPtab");
 		Run(599);
 		d.Send("MASTER", "ZoomIn");
 		Run(0.1f);
-		Assert.Single(Get<CommGUI>(d).allMapObjs);
+		Assert.Equal(3, Get<CommGUI>(d).allMapObjs.Count);
 		Run(2);
 		d.Send("MASTER", "ZoomIn");
 		Run(0.1f);

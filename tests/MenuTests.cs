@@ -95,6 +95,9 @@ public class MenuTests : SceneTest
 		d.Do(() => Get<GUIManager>(d).popUp.Pop("yellow", false, master, "ActivateObserver", "Title", "Text"));
 		Click(d, "UI/Popup/Window/Scale/OK");
 		Assert.True(Get<NetworkManager>(d).isObserver);
+		d.Do(() => Get<GUIManager>(d).popUp.Pop("red", true, null, null, "Again", "Text"));
+		Run(1);
+		Assert.Equal(1, d.Find("UI/Popup/Window/Scale").transform.localScale.x);
 	}
 
 	[Fact]

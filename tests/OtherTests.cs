@@ -26,12 +26,13 @@ public class OtherTests : SceneTest
 		Assert.Equal(-1.8f, options.mapZoomSpeed, 3);
 		Click(d, Options + "SetInverseZoom");
 		Assert.Equal(1.8f, options.mapZoomSpeed, 3);
+		Click(d, Options + "SetInverseZoom");
 		Click(d, Options + "SaveOptions");
 		d.Do(Application.Quit);
 		Device again = Start("a");
 		Run(0.1f);
 		Assert.Equal(0.5f, Get<UISlider>(again, Options + "Scale").sliderValue);
-		Assert.Equal(1.8f, Get<OptionManager>(again).mapZoomSpeed, 3);
+		Assert.Equal(-1.8f, Get<OptionManager>(again).mapZoomSpeed, 3);
 		Assert.Equal(480, Get<UIRoot>(again, "UI").manualHeight);
 	}
 
