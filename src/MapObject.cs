@@ -194,6 +194,7 @@ public class MapObject : MonoBehaviour
 	{
 		if(typeIndex == 4)
 		{
+			if(comGui == null) comGui = GameObject.FindGameObjectWithTag("MASTER").GetComponent("CommGUI") as CommGUI;
 			// A line height of 2 or less is taken to mean the line was never laid out, so links
 			// are looked up again.
 			if( wayLine.localScale.y <= 2)

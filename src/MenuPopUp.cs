@@ -66,6 +66,7 @@ public class MenuPopUp : MonoBehaviour {
 		}
 		else {
 			// re position ok and cancel buttons
+			buttCancel.gameObject.SetActive(true);
 			buttOK.localPosition = new Vector3(buttOK.localPosition.x, (yPos*-0.5f) + 35, 0);
 			buttCancel.localPosition = new Vector3(buttCancel.localPosition.x, (yPos*-0.5f) + 35, 0);
 		}

@@ -23,7 +23,7 @@ public class MyHelper : MonoBehaviour {
 			// Resources.Load takes a path relative to a Resources folder, without the file
 			// extension.
 			TextAsset readFrom = (TextAsset)Resources.Load(locator, typeof(TextAsset));
-			readFromString = readFrom.text;
+			if(readFrom != null) readFromString = readFrom.text;
 		}
 		else if (target == Target.DataPath) {
 			string path = Application.persistentDataPath + "/" + locator;
@@ -76,7 +76,7 @@ public class MyHelper : MonoBehaviour {
 		
 		if(target == Target.Resources) {
 			TextAsset readFrom = (TextAsset)Resources.Load(locator, typeof(TextAsset));
-			readFromString = readFrom.text;
+			if(readFrom != null) readFromString = readFrom.text;
 		}
 		else if (target == Target.DataPath) {
 			string path = Application.persistentDataPath + "/" + locator;

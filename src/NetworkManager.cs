@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 
 
@@ -71,9 +72,9 @@ public class NetworkManager : MonoBehaviour
 			information += myForce.name + "|~|";
 			information += myForce.fPosX + "|~|";
 			information += myForce.fPosY + "|~|";
-			information += myForce.fColr.r + "|~|";
-			information += myForce.fColr.g + "|~|";
-			information += myForce.fColr.b + "|~|";
+			information += myForce.fColr.r.ToString(CultureInfo.InvariantCulture) + "|~|";
+			information += myForce.fColr.g.ToString(CultureInfo.InvariantCulture) + "|~|";
+			information += myForce.fColr.b.ToString(CultureInfo.InvariantCulture) + "|~|";
 			information += myForce.fResponders + "|~|";
 			information += myForce.fSuggestPoint + "|~|";
 			information += myForce.fContinent;
@@ -154,7 +155,7 @@ public class NetworkManager : MonoBehaviour
 
 		if (firstSync)
 		{
-			f.fColr = comGui.fColors[Network.connections.Length];
+			f.fColr = comGui.fColors[allForce.Count % comGui.fColors.Length];
 		}
 		else
 		{
@@ -177,7 +178,7 @@ public class NetworkManager : MonoBehaviour
 
 		float colR, colG, colB;
 		int suggestPoint;
-		if (!float.TryParse(infoDecoded[13], out colR) || !float.TryParse(infoDecoded[14], out colG) || !float.TryParse(infoDecoded[15], out colB) || !int.TryParse(infoDecoded[17], out suggestPoint))
+		if (!float.TryParse(infoDecoded[13], NumberStyles.Float, CultureInfo.InvariantCulture, out colR) || !float.TryParse(infoDecoded[14], NumberStyles.Float, CultureInfo.InvariantCulture, out colG) || !float.TryParse(infoDecoded[15], NumberStyles.Float, CultureInfo.InvariantCulture, out colB) || !int.TryParse(infoDecoded[17], out suggestPoint))
 		{
 			return;
 		}
@@ -263,9 +264,9 @@ public class NetworkManager : MonoBehaviour
 			information += f.name + "|~|";
 			information += f.fPosX + "|~|";
 			information += f.fPosY + "|~|";
-			information += f.fColr.r + "|~|";
-			information += f.fColr.g + "|~|";
-			information += f.fColr.b + "|~|";
+			information += f.fColr.r.ToString(CultureInfo.InvariantCulture) + "|~|";
+			information += f.fColr.g.ToString(CultureInfo.InvariantCulture) + "|~|";
+			information += f.fColr.b.ToString(CultureInfo.InvariantCulture) + "|~|";
 			information += f.fResponders + "|~|";
 			information += f.fSuggestPoint + "|~|";
 			information += f.fContinent;
@@ -353,7 +354,7 @@ public class NetworkManager : MonoBehaviour
 		{
 			if (f.netID == infoDecoded[0])
 			{
-				if (!f.fResponders.Contains(" " + infoDecoded[1]))
+				if (!(" " + f.fResponders + " ,").Contains(" " + infoDecoded[1] + " ,"))
 				{
 					if (f.fResponders == string.Empty)
 					{

@@ -22,6 +22,8 @@ public class HelperTests : SceneTest
 			Assert.Equal(new[] { "x,y" }, MyHelper.ReaderToArray(Target.localOther, plain, ""));
 			Assert.Equal(new[] { "x", "y" }, MyHelper.ReaderToArray(Target.URL, new Uri(plain).AbsoluteUri, ","));
 			Assert.Equal(string.Empty, MyHelper.Reader(Target.DataPath, "missing.txt"));
+			Assert.Equal(string.Empty, MyHelper.Reader(Target.Resources, "missing"));
+			Assert.Equal(new[] { string.Empty }, MyHelper.ReaderToArray(Target.Resources, "missing", ","));
 			Assert.Equal(new[] { string.Empty }, MyHelper.ReaderToArray(Target.localOther, plain + ".missing", ","));
 		});
 	}

@@ -89,8 +89,11 @@ public class MapTests : SceneTest
 		Assert.Equal(mine[0].objID, mine[1].prevID);
 		Assert.Equal(mine[2].objID, mine[1].nextID);
 		Assert.Equal(100, mine[2].wayLine.localScale.y, 3);
+		// A prefab holds no scene object, so the waypoint finds CommGUI itself
+		all[0].Do(() => Get<CommGUI>(all[0]).mapObjectPrefabs[4].GetComponent<MapObject>().comGui = null);
 		all[1].Send("MASTER", "DonePinMap");
 		Run(1);
+		Assert.DoesNotContain("Exception", Log);
 		MapObject[] theirs = Get<CommGUI>(all[0]).allMapObjs.ToArray();
 		Assert.Equal(mine.Select(m => m.objID), theirs.Select(m => m.objID));
 		Assert.Equal(theirs[0].transform, theirs[1].prevParent);

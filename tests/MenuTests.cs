@@ -98,6 +98,9 @@ public class MenuTests : SceneTest
 		d.Do(() => Get<GUIManager>(d).popUp.Pop("red", true, null, null, "Again", "Text"));
 		Run(1);
 		Assert.Equal(1, d.Find("UI/Popup/Window/Scale").transform.localScale.x);
+		Assert.False(Shown(d, "UI/Popup/Window/Scale/Cancel"));
+		d.Do(() => Get<GUIManager>(d).popUp.Pop("yellow", false, master, "ActivateObserver", "Title", "Text"));
+		Assert.True(Shown(d, "UI/Popup/Window/Scale/Cancel"));
 	}
 
 	[Fact]

@@ -157,7 +157,8 @@ public class PortalTests : SceneTest
 		Force hostForce = Get<NetworkManager>(all[1]).allForce.Single(f => f.fAlias == "HOST");
 		Assert.Equal("-9999", hostForce.fPosX);
 		Assert.Equal("Indar", hostForce.fContinent);
-		Assert.Equal(Get<CommGUI>(all[0]).fColors[2], hostForce.fColr);
+		// Each member's colour follows the forces already there
+		Assert.Equal(Get<CommGUI>(all[0]).fColors.Take(3), Get<NetworkManager>(all[1]).allForce.OrderBy(f => f.fAlias).Select(f => f.fColr));
 		Publish(all[0], "HQ");
 		Assert.Equal("HQ", hostForce.fAlias);
 		Assert.Equal(3, Get<NetworkManager>(all[1]).allForce.Count);
