@@ -105,11 +105,6 @@ namespace UnityEngine
 		public static bool isServer { get { return D.session != null && D.session.server == D; } }
 		public static bool isClient { get { return D.session != null && D.session.server != D; } }
 
-		public static NetworkPlayer[] connections
-		{
-			get { return D.session == null ? new NetworkPlayer[0] : D.session.members.Where(d => d != D && (isServer || d == D.session.server)).Select(d => new NetworkPlayer(d.player)).ToArray(); }
-		}
-
 		public static bool HavePublicAddress() { return false; }
 
 		public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
