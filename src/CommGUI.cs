@@ -152,11 +152,11 @@ public class CommGUI : MonoBehaviour {
 	}
 	
 	public void CleanUpObjects () {
-		List<MapObject> ugfid = new List<MapObject>();
-		List<RnSObject> ugfid2 = new List<RnSObject>();
+		List<MapObject> keptMapObjs = new List<MapObject>();
+		List<RnSObject> keptRnS = new List<RnSObject>();
 		foreach(MapObject mo in allMapObjs) {
 			if(mo.ownerID != "none") {
-				ugfid.Add(mo);
+				keptMapObjs.Add(mo);
 			} else {
 				Destroy(mo);
 			}
@@ -164,17 +164,17 @@ public class CommGUI : MonoBehaviour {
 		
 		foreach(RnSObject rs in allRnS) {
 			if(rs.ownerID != "none") {
-				ugfid2.Add(rs);
+				keptRnS.Add(rs);
 			} else {
 				Destroy(rs);	
 			}
 		}
 		
 		allMapObjs.Clear();
-		allMapObjs = ugfid;
+		allMapObjs = keptMapObjs;
 
 		allRnS.Clear();
-		allRnS = ugfid2;
+		allRnS = keptRnS;
 	}
 	
 	public List<ForceIntelPad> allForcesIntelPad = new List<ForceIntelPad>();
@@ -412,37 +412,37 @@ public class CommGUI : MonoBehaviour {
 				}
 				
 				if(pinObj == 99) {//my force location
-					int indistinctIndexCounter = -99;
+					int indexCounter = -99;
 					for(int i = 0; i < allMapViewForce.Count; i++) {
 						if(allMapViewForce[i].netID == netMan.myForce.netID) {
-							indistinctIndexCounter = i;
+							indexCounter = i;
 							break;
 						}
 					}
 					
-					if(indistinctIndexCounter < 0) {
-						GameObject tGoKar = Instantiate(forceMapViewPrefab, pinPosChosen, Quaternion.identity) as GameObject;
+					if(indexCounter < 0) {
+						GameObject tGo = Instantiate(forceMapViewPrefab, pinPosChosen, Quaternion.identity) as GameObject;
 						if(currentContinent == "Indar")
-							tGoKar.transform.parent = indarParent;
+							tGo.transform.parent = indarParent;
 						if(currentContinent == "Esamir")
-							tGoKar.transform.parent = esamirParent;
+							tGo.transform.parent = esamirParent;
 						if(currentContinent == "Amerish")
-							tGoKar.transform.parent = amerishParent;
+							tGo.transform.parent = amerishParent;
 						
-						ForceMapViewObject fmvo = tGoKar.GetComponent("ForceMapViewObject") as ForceMapViewObject;
-						netMan.myForce.fPosX = string.Empty + Mathf.RoundToInt(tGoKar.transform.localPosition.x);
-						netMan.myForce.fPosY = string.Empty + Mathf.RoundToInt(tGoKar.transform.localPosition.y);
+						ForceMapViewObject fmvo = tGo.GetComponent("ForceMapViewObject") as ForceMapViewObject;
+						netMan.myForce.fPosX = string.Empty + Mathf.RoundToInt(tGo.transform.localPosition.x);
+						netMan.myForce.fPosY = string.Empty + Mathf.RoundToInt(tGo.transform.localPosition.y);
 						netMan.myForce.fContinent = currentContinent;
 						fmvo.UpdateMapViewGOInfo(netMan.myForce);
 						allMapViewForce.Add(fmvo);
-						tGoKar.SendMessage("Scale", zoomRawValue);
+						tGo.SendMessage("Scale", zoomRawValue);
 					} else {
-						allMapViewForce[indistinctIndexCounter].transform.position = pinPosChosen;
-						netMan.myForce.fPosX = string.Empty + Mathf.RoundToInt(allMapViewForce[indistinctIndexCounter].transform.localPosition.x);
-						netMan.myForce.fPosY = string.Empty + Mathf.RoundToInt(allMapViewForce[indistinctIndexCounter].transform.localPosition.y);
+						allMapViewForce[indexCounter].transform.position = pinPosChosen;
+						netMan.myForce.fPosX = string.Empty + Mathf.RoundToInt(allMapViewForce[indexCounter].transform.localPosition.x);
+						netMan.myForce.fPosY = string.Empty + Mathf.RoundToInt(allMapViewForce[indexCounter].transform.localPosition.y);
 						netMan.myForce.fContinent = currentContinent;
-						allMapViewForce[indistinctIndexCounter].UpdateMapViewGOInfo(netMan.myForce);
-						allMapViewForce[indistinctIndexCounter].SendMessage("Scale", zoomRawValue);
+						allMapViewForce[indexCounter].UpdateMapViewGOInfo(netMan.myForce);
+						allMapViewForce[indexCounter].SendMessage("Scale", zoomRawValue);
 					}
 					
 					Transform closestTR = null;
@@ -542,21 +542,21 @@ public class CommGUI : MonoBehaviour {
 			
 			if(Input.touchCount > 1) {
 				mapDragger.enabled = false;
-				Touch tona = Input.GetTouch(0);
-				Touch tonzo = Input.GetTouch(1);
+				Touch touch0 = Input.GetTouch(0);
+				Touch touch1 = Input.GetTouch(1);
 				
-				if(tonzo.phase == TouchPhase.Began ||
-				   (tona.phase == TouchPhase.Stationary && tonzo.phase == TouchPhase.Stationary)) {
+				if(touch1.phase == TouchPhase.Began ||
+				   (touch0.phase == TouchPhase.Stationary && touch1.phase == TouchPhase.Stationary)) {
 					tDistDelta = 0;
-					lastTdist = Vector2.Distance(tona.position, tonzo.position);
-					if(tonzo.phase == TouchPhase.Began)
-						zoomPos = mapCam.ScreenToWorldPoint(new Vector3(tonzo.position.x, tonzo.position.y, 0));
+					lastTdist = Vector2.Distance(touch0.position, touch1.position);
+					if(touch1.phase == TouchPhase.Began)
+						zoomPos = mapCam.ScreenToWorldPoint(new Vector3(touch1.position.x, touch1.position.y, 0));
 				}
 				
-				if(tonzo.phase == TouchPhase.Moved ||
-				   tona.phase == TouchPhase.Moved) {
-					tDistDelta = (lastTdist - Vector2.Distance(tona.position, tonzo.position)) * pinchFactor;
-					lastTdist = Vector2.Distance(tona.position, tonzo.position);
+				if(touch1.phase == TouchPhase.Moved ||
+				   touch0.phase == TouchPhase.Moved) {
+					tDistDelta = (lastTdist - Vector2.Distance(touch0.position, touch1.position)) * pinchFactor;
+					lastTdist = Vector2.Distance(touch0.position, touch1.position);
 					debugg.text = string.Empty + zoomRawValue;
 					if(Mathf.Abs(tDistDelta) > pinchMin) {
 						zoomRawValue -= tDistDelta * opMan.mapZoomSpeed;
