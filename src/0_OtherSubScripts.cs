@@ -157,12 +157,9 @@ public class ForceMapViewObject : MonoBehaviour
 		
 		// float.Parse throws if the stored position text is not a number, which stops the rest of
 		// this update.
-		Vector3 temp = new Vector3(float.Parse(f.fPosX), float.Parse(f.fPosY), 0);
-
-		
 		// The marker is placed in the parent's local space, so positions are relative to the
 		// continent map.
-		transform.localPosition = new Vector3(temp.x, temp.y, 0);
+		transform.localPosition = new Vector3(float.Parse(f.fPosX), float.Parse(f.fPosY), 0);
 	}
 }
 

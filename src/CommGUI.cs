@@ -680,8 +680,7 @@ public class CommGUI : MonoBehaviour {
 	
 	[RPC]
 	void BroadcastAmapOBJ (string infoGet, NetworkMessageInfo netInfo) {
-		string[] tempString = new string[] {"|~|"};
-		string[] tempStringContainer = infoGet.Split(tempString, System.StringSplitOptions.None);
+		string[] tempStringContainer = infoGet.Split(new string[] {"|~|"}, System.StringSplitOptions.None);
 		if(tempStringContainer.Length < 6)
 			return;
 		
@@ -772,8 +771,7 @@ public class CommGUI : MonoBehaviour {
 	
 	[RPC]
 	void RemoveMapObj (string infoGet, NetworkMessageInfo netInfo) {
-		string[] tempString = new string[] {"|~|"};
-		string[] tempStringContainer = infoGet.Split(tempString, System.StringSplitOptions.None);
+		string[] tempStringContainer = infoGet.Split(new string[] {"|~|"}, System.StringSplitOptions.None);
 		if(tempStringContainer.Length < 2)
 			return;
 		
@@ -932,8 +930,7 @@ public class CommGUI : MonoBehaviour {
 	}
 	
 	public void RepositionSuggetions () {
-		SuggestComparer mycsp = new SuggestComparer();
-		allRnS.Sort(mycsp);
+		allRnS.Sort(new SuggestComparer());
 		
 		for(int i = 0; i < allRnS.Count; i++) {
 			allRnS[i].name = (allRnS.Count - i) + string.Empty;

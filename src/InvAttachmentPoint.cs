@@ -29,13 +29,11 @@ public class InvAttachmentPoint : MonoBehaviour
 
 			if (mPrefab != null)
 			{
-				Transform child = transform;
-
-				mChild = Instantiate(mPrefab, child.position, child.rotation) as GameObject;
+				mChild = Instantiate(mPrefab, transform.position, transform.rotation) as GameObject;
 				Transform t = mChild.transform;
 				// After parenting, the local transform is reset so the child sits exactly on the
 				// point, facing its way, at the prefab's own scale.
-				t.parent = child;
+				t.parent = transform;
 				t.localPosition = Vector3.zero;
 				t.localRotation = Quaternion.identity;
 				t.localScale = Vector3.one;

@@ -468,7 +468,7 @@ public class NetworkManager : MonoBehaviour
 		guiMan.DisplayToast("Connected");
 		guiMan.menuTransition.TransitionStart(guiMan.currentMenu, forceInputMenu, true);
 
-		networkView.RPC("GetAllIntel", RPCMode.Server, new object[0]);
+		networkView.RPC("GetAllIntel", RPCMode.Server);
 	}
 
 	void OnServerInitialized()
@@ -660,7 +660,7 @@ public class NetworkManager : MonoBehaviour
                     string correctSAF = allInPut.portalServerList.text + allInPut.portalFactionList.text;
 					if (data.gameName.Contains(correctSAF))
 					{
-						Transform tmpPortal = (((UnityEngine.Object)Instantiate(portalPrefab, Vector3.zero, Quaternion.identity)) as GameObject).transform;
+						Transform tmpPortal = (Instantiate(portalPrefab, Vector3.zero, Quaternion.identity) as GameObject).transform;
 						tmpPortal.parent = portalListGrid;
 						tmpPortal.localScale = new Vector3(1f, 1f, 1f);
 

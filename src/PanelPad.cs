@@ -31,7 +31,7 @@ public class PanelPad : MonoBehaviour
 		float currentWidth = Screen.width;
 		float currentHeight = Screen.height;
 
-		transform.localPosition = new Vector3((float)left, (float)(top * -1), 0f);
+		transform.localPosition = new Vector3(left, top * -1, 0f);
 		
 		Vector2 offseted = new Vector2(currentWidth - left - right, currentHeight - top - bot);
 
