@@ -22,12 +22,12 @@ public class Force
 	public string fSuggest;
 	
 	//we just assume the info will be like that
-	public string fPosX;
-	public string fPosY;
-	public Color fColr;
 	/// <summary>
 	/// Position is kept as text and parsed when a marker is placed.
 	/// </summary>
+	public string fPosX;
+	public string fPosY;
+	public Color fColr;
 	public string fResponders;
 	public string fContinent;
 	/// <summary>
